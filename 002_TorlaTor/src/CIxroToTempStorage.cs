@@ -1,0 +1,93 @@
+using TorlaTor.BrowserModule;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace TorlaTor
+{
+    /// <summary>
+    /// Wipes the temp folder one entry at a time through the storage provider, both when
+    /// constructed and when disposed.
+    /// </summary>
+    public class CIxroToTempStorage : IDisposable
+    {
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        internal static extern bool EncryptFile(
+            string path);
+        public string RootFolder;
+        private SecStorageProvider StorageProvider { get; set; }
+
+        public CIxroToTempStorage(SecStorageProvider StorageProvider)
+        {
+            this.StorageProvider = StorageProvider;
+            RootFolder = Path.Combine(Path.GetTempPath(), "IxroToTempFolder");
+            // Clears anything left in the folder from an earlier run before it is used.
+            DeleteStorage();
+        }
+
+        private List<FileSystemInfo> _deleteFileList = new List<FileSystemInfo>();
+
+        public void Dispose()
+        {
+            DeleteStorage();
+        }
+
+        public void DeleteStorage()
+        {
+            if (Directory.Exists(RootFolder))
+            {
+                try
+                {
+                    // Only the first wipe is started here; the rest continue through callbacks, so
+                    // the folder may still exist when this returns.
+                    SecureDeleteDirectory(RootFolder);
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            // creates folder if not exists, toggle folder encrypted flag
+            if (!Directory.Exists(RootFolder))
+            {
+                Directory.CreateDirectory(RootFolder);
+            }
+            // Called on every pass, whether the folder was just created or already existed; the
+            // return value is not checked.
+            EncryptFile(RootFolder);
+        }
+
+        public void SecureDeleteDirectory(string path)
+        {
+            DirectoryInfo dirC = new DirectoryInfo(path) { Attributes = FileAttributes.Normal };
+            // Entries are queued in a field, so a second call adds to any queue still pending.
+            _deleteFileList.AddRange(dirC.GetFileSystemInfos("*", SearchOption.AllDirectories));
+            foreach (FileSystemInfo fileSystemInfo in dirC.GetFileSystemInfos("*", SearchOption.AllDirectories))
+            {
+                // Clears read-only and similar flags so the wipe is not blocked by them.
+                fileSystemInfo.Attributes = FileAttributes.Normal;
+            }
+            DoNextWipingStep();
+        }
+
+        private void DoNextWipingStep()
+        {
+            if (_deleteFileList.Count > 0)
+            {
+                string desktopPath = _deleteFileList[0].FullName;
+                _deleteFileList.RemoveAt(0);
+                StorageProvider.SecureDeleteFileAsync(OnWipingResult, desktopPath);
+            }
+        }
+
+        private void OnWipingResult(object sender, OperationResultEventArgs e)
+        {
+            // Any final result, success or failure, moves on to the next entry.
+            if (e.Result != EOperationResult.InProgress)
+            {
+                DoNextWipingStep();
+            }
+        }
+    }
+}
