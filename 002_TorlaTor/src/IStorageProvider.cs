@@ -12,7 +12,9 @@ namespace TorlaTor
         Completed = 0,
         InProgress = 1,
         Failed = 2,
-        Canceled = 3
+        Canceled = 3,
+        Success = Completed,
+        ResultWrongPassword = BrowserModule.SecStorageProvider.KErrBadPin
     }
 
     public enum EStorageItemType

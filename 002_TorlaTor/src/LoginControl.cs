@@ -302,7 +302,7 @@ namespace TorlaTor
 
                 case "uxPasswordSettingsPage":
                     // create new secure storage
-                    UserProfile.Default.PartialPassword = StorageProvider.GeneratePartialPassword();
+                    UserProfile.Default.PartialPassword = (byte[])StorageProvider.GeneratePartialPassword();
                     UserProfile.Default.AutoLockInterval = uxIntervalSlider.Value;
 
                     UserProfile.Store();

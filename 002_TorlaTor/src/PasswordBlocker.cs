@@ -5,15 +5,6 @@ using USettings = TorlaTor.Properties.Settings;
 
 namespace TorlaTor
 {
-    public enum EPasswordBlockerState
-    {
-        Unlocked = 0,
-        Locked,
-        Terminated
-    }
-
-    public delegate void PwdBlockerStateEventHandler(object sender, PwdBlockerStateEventArgs e);
-
     public class PwdBlockerStateEventArgs : EventArgs
     {
         public PwdBlockerStateEventArgs(EPasswordBlockerState State, int FailedAttempts, TimeSpan LockTimeSpan)

@@ -646,6 +646,7 @@ namespace TorlaTor
             /// Password score is good.
             /// </summary>
             Strong,
+            Good = Strong,
 
             /// <summary>
             /// Password score is great.

@@ -505,6 +505,27 @@ namespace TorlaTor.BrowserModule
         #region private members
         private SecStorageComLib.SecStorage _interface;
 
+        public SecStorageProvider()
+        {
+            _interface = new SecStorage();
+            _interface.OnInit += OnInit;
+            _interface.OnGeneratedAndInit += OnGeneratedAndInit;
+            _interface.OnLogin += OnLogin;
+            _interface.OnLogOut += OnLogOut;
+            _interface.OnImport += OnImport;
+            _interface.OnExport += OnExport;
+            _interface.OnDeleteInStorage += OnDeleteInStorage;
+            _interface.OnCreateDirectoryInStorage += OnCreateDirectoryInStorage;
+            _interface.OnMoveInStorage += OnMoveInStorage;
+            _interface.OnCopyInStorage += OnCopyInStorage;
+            _interface.OnRename += OnRename;
+            _interface.OnSecureDeleteFile += OnSecureDeleteFile;
+            _interface.OnChangePin += OnChangePin;
+            _interface.OnGetItems += OnGetItems;
+            _interface.OnCancelOperation += OnCancelOperation;
+            _interface.OnProgressChanged += OnProgressChanged;
+        }
+
         // login and passwd event handlers
         private OperationResultEventHandler _loginEventHandler;
         private OperationResultEventHandler _logoutEventHandler;
