@@ -119,7 +119,8 @@ namespace TorlaTor.BrowserModule
                 // delete directory
                 if (System.IO.Directory.Exists(StorageDataDirectory))
                     System.IO.Directory.Delete(StorageDataDirectory, true);
-                // logout also
+                // logout also, without reporting to an earlier Logout's handler
+                _logoutEventHandler = null;
                 _interface.Logout();
                 // The directory is deleted first, so Logout still runs even when there was no
                 // directory to delete.
