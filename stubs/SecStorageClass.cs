@@ -164,11 +164,7 @@ namespace SecStorageComLib
         public void MoveInStorage(string fromPath, string toDir, int transactionId)
         {
             RunInStorage(transactionId, (s, st) => s.OnMoveInStorage(st, transactionId), () =>
-                Transfer(fromPath, toDir, (from, to) =>
-                {
-                    if (Directory.Exists(from)) Directory.Move(from, to);
-                    else File.Move(from, to);
-                }));
+                Transfer(fromPath, toDir, Move));
         }
 
         public void Rename(string path, string newName, int transactionId)
@@ -180,8 +176,7 @@ namespace SecStorageComLib
                 if (!Exists(source) || newName.IndexOfAny(new[] { '/', '\\' }) >= 0) return KerrInvalidPath;
                 string target = Path.Combine(Path.GetDirectoryName(source), newName);
                 if (Exists(target)) return KerrFileOrDirectoryAlreadyExist;
-                if (Directory.Exists(source)) Directory.Move(source, target);
-                else File.Move(source, target);
+                Move(source, target);
                 return 0;
             });
         }
@@ -254,12 +249,7 @@ namespace SecStorageComLib
 
         public void GeneratePartialPassword(out Array partialPassword)
         {
-            var bytes = new byte[32];
-            using (var rng = RandomNumberGenerator.Create())
-            {
-                rng.GetBytes(bytes);
-            }
-            partialPassword = bytes;
+            partialPassword = RandomBytes(32);
         }
         #endregion
 
@@ -477,15 +467,27 @@ namespace SecStorageComLib
 
         private void WriteIndex(byte[] password)
         {
-            var salt = new byte[16];
-            using (var rng = RandomNumberGenerator.Create())
-            {
-                rng.GetBytes(salt);
-            }
+            byte[] salt = RandomBytes(16);
             byte[] hash = Hash(salt, password);
             File.WriteAllBytes(_indexFile, salt.Concat(hash).ToArray());
             _salt = salt;
             _hash = hash;
+        }
+
+        private static byte[] RandomBytes(int count)
+        {
+            var bytes = new byte[count];
+            using (var rng = RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(bytes);
+            }
+            return bytes;
+        }
+
+        private static void Move(string source, string target)
+        {
+            if (Directory.Exists(source)) Directory.Move(source, target);
+            else File.Move(source, target);
         }
 
         private static byte[] Hash(byte[] salt, byte[] password)

@@ -118,22 +118,34 @@ namespace Zxcvbn
         }
 
         /// <summary>
+        /// Size of each character class: lower case, upper case, digits, symbols.
+        /// </summary>
+        private static readonly int[] ClassSizes = { 26, 26, 10, 33 };
+
+        /// <summary>
+        /// Which of the classes of <see cref="ClassSizes"/> the password uses.
+        /// </summary>
+        private static bool[] ClassesUsed(string password)
+        {
+            return new[]
+            {
+                password.Any(char.IsLower), password.Any(char.IsUpper), password.Any(char.IsDigit),
+                password.Any(c => !char.IsLetterOrDigit(c)),
+            };
+        }
+
+        /// <summary>
         /// Number of characters an attacker must try at each position, from the classes used.
         /// </summary>
         private static int PoolSize(string password)
         {
-            int size = 0;
-            size += password.Any(char.IsLower) ? 26 : 0;
-            size += password.Any(char.IsUpper) ? 26 : 0;
-            size += password.Any(char.IsDigit) ? 10 : 0;
-            size += password.Any(c => !char.IsLetterOrDigit(c)) ? 33 : 0;
-            return Math.Max(size, 10);
+            bool[] used = ClassesUsed(password);
+            return Math.Max(ClassSizes.Where((size, i) => used[i]).Sum(), 10);
         }
 
         private static int ClassCount(string password)
         {
-            return (password.Any(char.IsLower) ? 1 : 0) + (password.Any(char.IsUpper) ? 1 : 0)
-                + (password.Any(char.IsDigit) ? 1 : 0) + (password.Any(c => !char.IsLetterOrDigit(c)) ? 1 : 0);
+            return ClassesUsed(password).Count(used => used);
         }
 
         /// <summary>
