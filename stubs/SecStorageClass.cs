@@ -228,19 +228,15 @@ namespace SecStorageComLib
             {
                 int status = Guard(() =>
                 {
+                    // A folder is taken whole: each file it holds is wiped, then the folder goes.
                     if (Directory.Exists(localPath))
                     {
-                        if (Directory.EnumerateFileSystemEntries(localPath).Any()) return KerrDirectoryIsNotEmpty;
-                        Directory.Delete(localPath);
+                        foreach (string file in Directory.GetFiles(localPath, "*", SearchOption.AllDirectories)) Wipe(file);
+                        Directory.Delete(localPath, true);
                         return 0;
                     }
                     if (!File.Exists(localPath)) return KErrFileNotExist;
-                    using (var stream = new FileStream(localPath, FileMode.Open, FileAccess.Write))
-                    {
-                        stream.Write(new byte[stream.Length], 0, (int)stream.Length);
-                        stream.Flush(true);
-                    }
-                    File.Delete(localPath);
+                    Wipe(localPath);
                     return 0;
                 });
                 Raise(s => s.OnSecureDeleteFile(status, transactionId));
@@ -357,6 +353,19 @@ namespace SecStorageComLib
                 int status = _loggedIn ? Guard(operation) : KErrLogin;
                 Raise(s => completion(s, status));
             });
+        }
+
+        /// <summary>
+        /// Overwrites a file with zeros and deletes it.
+        /// </summary>
+        private static void Wipe(string file)
+        {
+            using (var stream = new FileStream(file, FileMode.Open, FileAccess.Write))
+            {
+                stream.Write(new byte[stream.Length], 0, (int)stream.Length);
+                stream.Flush(true);
+            }
+            File.Delete(file);
         }
 
         private static int Guard(Func<int> operation)

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace TorlaTor
 {
@@ -28,9 +30,19 @@ namespace TorlaTor
 
         private List<FileSystemInfo> _deleteFileList = new List<FileSystemInfo>();
 
+        // Wipes started and not yet answered by the server.
+        private int _pendingWipes;
+
         public void Dispose()
         {
             DeleteStorage();
+            // The server's replies, which start each next wipe, come through the message loop; the
+            // loop ends with the window, so they are pumped here until the last one is in.
+            while (_pendingWipes > 0)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
         }
 
         public void DeleteStorage()
@@ -77,6 +89,7 @@ namespace TorlaTor
             {
                 string desktopPath = _deleteFileList[0].FullName;
                 _deleteFileList.RemoveAt(0);
+                _pendingWipes++;
                 StorageProvider.SecureDeleteFileAsync(OnWipingResult, desktopPath);
             }
         }
@@ -86,6 +99,7 @@ namespace TorlaTor
             // Any final result, success or failure, moves on to the next entry.
             if (e.Result != EOperationResult.InProgress)
             {
+                _pendingWipes--;
                 DoNextWipingStep();
             }
         }

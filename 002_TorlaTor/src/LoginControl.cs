@@ -423,6 +423,7 @@ namespace TorlaTor
                 // call UserProfile.Store themselves.
                 case ELoginState.Welcome:
                     UserProfile.Default.ClearUserData();
+                    userActivityTimer.Enabled = false;
                     SelectPage(uxWelcomePage);
                     break;
 

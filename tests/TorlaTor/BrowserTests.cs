@@ -23,14 +23,18 @@ namespace TorlaTor.Tests
         }
 
         [Fact]
-        public void ImportedFilesAppearWithTheirTimesAndFolderOpensAndGoesUp()
+        public void ImportedFilesAppearWithTheirTimesAndSelectedFolderOpensOnDoubleClickAndGoesUp()
         {
             using (var gui = Gui.Unlocked())
             {
                 Assert.Empty(gui.Names());
                 gui.Command("NewFolder");
                 Gui.Pump(() => gui.Names().Contains("New folder"));
-                gui.Open("New folder");
+                bool editing = false;
+                gui.List.BeforeLabelEdit += delegate { editing = true; };
+                gui.DoubleClick("New folder");
+                Gui.Settle();
+                Assert.False(editing);
 
                 Import(gui, "a.txt", "b.txt");
 
@@ -104,8 +108,12 @@ namespace TorlaTor.Tests
                 Gui.Pump(() => !gui.Names().Contains("b.txt"));
                 Assert.Contains("a.txt", gui.Names());
 
-                int index = gui.List.Items.IndexOf(gui.List.Items.Cast<ListViewItem>().Single(i => i.Text == "a.txt"));
-                gui.Command("uxListView_AfterLabelEdit", gui.List, new LabelEditEventArgs(index, "c.txt"));
+                gui.Select("a.txt");
+                gui.Command("Rename");
+                gui.EndEdit("x.txt", Keys.Escape);
+                Assert.False(gui.List.LabelEdit);
+                gui.Command("Rename");
+                gui.EndEdit("c.txt", Keys.Enter);
                 Gui.Pump(() => gui.Names().Contains("c.txt") && !gui.Names().Contains("a.txt"));
             }
         }

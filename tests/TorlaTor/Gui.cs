@@ -198,6 +198,40 @@ namespace TorlaTor.Tests
         }
 
         /// <summary>
+        /// Selects a listed item, then double-clicks it: the mouse messages go to Mono's ListView
+        /// item area as X delivers them.
+        /// </summary>
+        public void DoubleClick(string name)
+        {
+            Select(name);
+            ListViewItem item = List.Items.Cast<ListViewItem>().Single(i => i.Text == name);
+            var at = (IntPtr)(((item.Bounds.Y + item.Bounds.Height / 2) << 16) | (item.Bounds.X + 10));
+            Control items = Field<Control>(List, "item_control");
+            foreach (int message in new[] { 0x201, 0x202, 0x203, 0x202 }) // down, up, double-click, up
+            {
+                Send(items, message, (IntPtr)(message == 0x202 ? 0 : 1), at);
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Types a name into the open label edit box and presses a key there.
+        /// </summary>
+        public void EndEdit(string text, Keys key)
+        {
+            TextBox box = Field<TextBox>(Field<Control>(List, "item_control"), "edit_text_box");
+            box.Text = text;
+            Send(box, 0x100, (IntPtr)key, IntPtr.Zero); // key down
+            Application.DoEvents();
+        }
+
+        private static void Send(Control control, int message, IntPtr wParam, IntPtr lParam)
+        {
+            object[] args = { Message.Create(control.Handle, message, wParam, lParam) };
+            control.GetType().GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Message).MakeByRefType() }, null).Invoke(control, args);
+        }
+
+        /// <summary>
         /// Lets the events already posted by the storage arrive.
         /// </summary>
         public static void Settle()

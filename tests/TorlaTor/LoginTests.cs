@@ -138,7 +138,7 @@ namespace TorlaTor.Tests
         }
 
         [Fact]
-        public void LockClearsTheBrowserClipboardAndTempFolder()
+        public void LockAndClosingTheWindowClearTheTempFolderAndLockClearsTheBrowserAndClipboard()
         {
             using (var gui = Gui.Unlocked())
             {
@@ -146,18 +146,30 @@ namespace TorlaTor.Tests
                 Gui.Pump(() => gui.Names().Contains("a.txt"));
                 gui.Select("a.txt");
                 gui.Command("CopyOrCut", CBatchCommand.ECommandType.Copy);
-                string opened = Path.Combine(gui.Login.TempStorage.RootFolder, "opened.txt");
-                File.WriteAllText(opened, "secret");
+                string temp = gui.Login.TempStorage.RootFolder;
+                System.Action open = () =>
+                {
+                    Directory.CreateDirectory(Path.Combine(temp, "sub"));
+                    foreach (string name in new[] { "a.txt", "b.txt", "c.txt", Path.Combine("sub", "d.txt") })
+                    {
+                        File.WriteAllText(Path.Combine(temp, name), "secret");
+                    }
+                };
+                open();
 
                 gui.Login.LockStorage();
                 Gui.Pump(() => gui.Login.LoginState == LoginControl.ELoginState.Locked);
-                Gui.Pump(() => !File.Exists(opened));
+                Gui.Pump(() => Directory.GetFileSystemEntries(temp).Length == 0);
 
                 Assert.Null(gui.Names());
                 Assert.Equal(0, gui.List.Items.Count);
                 Assert.Empty(Gui.Field<System.Collections.IList>(gui.Browser, "_clipboardItems"));
                 gui.Unlock();
                 Gui.Pump(() => gui.Names() != null && gui.Names().Contains("a.txt"));
+
+                open();
+                gui.Form.Close();
+                Assert.Empty(Directory.GetFileSystemEntries(temp));
             }
         }
 

@@ -289,6 +289,9 @@ namespace TorlaTor.BrowserModule
         {
             if (uxListView.SelectedItems.Count == 1)
             {
+                // Label editing is on only while Rename edits a name: Mono starts an edit on any
+                // click on a selected item, which would take a double-click's place.
+                uxListView.LabelEdit = true;
                 uxListView.SelectedItems[0].BeginEdit();
             }
         }
@@ -328,6 +331,7 @@ namespace TorlaTor.BrowserModule
 
         private void uxListView_AfterLabelEdit(object sender, LabelEditEventArgs e)
         {
+            uxListView.LabelEdit = false;
             CStorageItem item = (CStorageItem)uxListView.Items[e.Item].Tag;
             if (string.IsNullOrEmpty(e.Label) || e.Label == item.FileName)
             {
@@ -500,7 +504,6 @@ namespace TorlaTor.BrowserModule
             this.uxListView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.uxListView.FullRowSelect = true;
             this.uxListView.HideSelection = false;
-            this.uxListView.LabelEdit = true;
             this.uxListView.SmallImageList = this.uxImageList;
             this.uxListView.View = System.Windows.Forms.View.Details;
             this.uxListView.AfterLabelEdit += new System.Windows.Forms.LabelEditEventHandler(this.uxListView_AfterLabelEdit);
