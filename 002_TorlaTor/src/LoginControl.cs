@@ -456,9 +456,9 @@ namespace TorlaTor
 
             if (e.State == EPasswordBlockerState.Locked)
             {
-                // Longer locks show minutes and seconds. For example, 90 s shows "Locked for 1m
-                // 30s", and 45 s shows "Locked for 45s".
-                if (e.LockTimeSpan.TotalMinutes > 1)
+                // Locks of a minute or more show minutes and seconds. For example, 90 s shows
+                // "Locked for 1m 30s", and 45 s shows "Locked for 45s".
+                if (e.LockTimeSpan.TotalMinutes >= 1)
                 {
                     uxLabelPasswordError.Text = string.Format("Password locked");
                     uxButtonUnlock.Text = string.Format("Locked for {0}m {1}s", (int)e.LockTimeSpan.TotalMinutes, e.LockTimeSpan.Seconds);
@@ -472,7 +472,7 @@ namespace TorlaTor
             else if (e.State == EPasswordBlockerState.Terminated)
             {
                 // The profile, settings, index file and data directory are removed in this order.
-                // The message is set first so it stays visible whatever the outcome.
+                // The message is set first; a failed delete replaces it with the error.
                 uxLabelPasswordError.Text = string.Format("Password terminated\r\nAll files have been deleted...");
                 try
                 {
@@ -483,7 +483,10 @@ namespace TorlaTor
                     File.Delete(SecStorageProvider.StorageIndexFilePath);
                     Directory.Delete(SecStorageProvider.StorageDataDirectory, true);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    uxLabelPasswordError.Text = string.Format("Password terminated\r\n{0}", ex.Message);
+                }
             }
 
             // The password box and Unlock button are usable only while the blocker is unlocked.
@@ -702,7 +705,9 @@ namespace TorlaTor
                 if (e.Result == EOperationResult.ResultWrongPassword)
                 {
                     uxTextBoxPassword.Clear();
-                    uxLabelPasswordError.Text = "Wrong password";
+                    // A terminated blocker has already shown whether the storage was deleted.
+                    if (_pwdBlocker.State != EPasswordBlockerState.Terminated)
+                        uxLabelPasswordError.Text = "Wrong password";
                 }
                 else
                 {
@@ -730,7 +735,9 @@ namespace TorlaTor
                 if (e.Result == EOperationResult.ResultWrongPassword)
                 {
                     uxTextBoxPassword.Clear();
-                    uxLabelPasswordError.Text = "Wrong password";
+                    // A terminated blocker has already shown whether the storage was deleted.
+                    if (_pwdBlocker.State != EPasswordBlockerState.Terminated)
+                        uxLabelPasswordError.Text = "Wrong password";
                 }
                 else
                 {

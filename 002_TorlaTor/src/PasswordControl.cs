@@ -202,6 +202,11 @@ namespace TorlaTor
                 EstimatePasswordQuality(uxNewPassword.Text);
                 uxEstimatorPanel.Visible = true;
             }
+            else if (sender == uxOldPassword)
+            {
+                // The reuse rule compares the new password with the old one, so it is checked again.
+                EstimatePasswordQuality(uxNewPassword.Text);
+            }
 
             // Listeners get the real strength only when every entry validates, and None otherwise.
             if (ValidateInputs())

@@ -77,6 +77,23 @@ namespace TorlaTor.Tests
         }
 
         [Fact]
+        public void NinthWrongPasswordTerminatesAndTellsTheStorageIsDeleted()
+        {
+            using (var gui = new Gui())
+            {
+                gui.CreateStorage();
+                // The five locks before the ninth failure would last 111 minutes.
+                UserProfile.Default.FailedAttempts = 8;
+
+                gui.Unlock("Wr0ng&Password!");
+
+                Assert.Equal("Password terminated\r\nAll files have been deleted...", gui.Text("uxLabelPasswordError"));
+                Assert.False(File.Exists(SecStorageProvider.StorageIndexFilePath));
+                Assert.False(gui.Control<TextBox>("uxTextBoxPassword").Enabled);
+            }
+        }
+
+        [Fact]
         public void AutoLockIntervalSetInOptionsSurvivesRestart()
         {
             using (var gui = Gui.Unlocked())

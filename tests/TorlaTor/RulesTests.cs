@@ -94,6 +94,10 @@ namespace TorlaTor.Tests
             policy.Type("uxConfirmNewPassword", Gui.Password);
             Assert.Equal(PasswordControl.PwdStrengths.None, policy.Result);
 
+            policy.Type("uxOldPassword", Gui.Password);
+            Assert.Equal(Resources.EstPwdPolicySameAsOld, policy.Error("uxLabelPolicyError"));
+            Assert.Equal(PasswordControl.PwdStrengths.None, policy.Result);
+
             policy.Type("uxOldPassword", "N3w&Better!Passw0rd");
             Assert.True(policy.Result >= PasswordControl.PwdStrengths.Strong);
 

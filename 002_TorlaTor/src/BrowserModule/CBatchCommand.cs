@@ -83,6 +83,7 @@ namespace TorlaTor.BrowserModule
                 _waitSignal = new EventWaitHandle(false, EventResetMode.ManualReset);
                 this.Execute();
                 _waitSignal.WaitOne();
+                _waitSignal.Close();
             }
         }
 

@@ -64,17 +64,18 @@ namespace TorlaTor.BrowserModule
         public void ListDirAsync(ListDirEventArgsEventHandler handler, string path, bool includeSubdirs)
         {
             List<CStorageItem> items = new List<CStorageItem>();
+            SearchOption option = includeSubdirs ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
 
             // A path that is missing still reports Completed, with an empty list.
             if (Directory.Exists(path))
             {
-                foreach (string dir in Directory.GetDirectories(path))
+                foreach (string dir in Directory.GetDirectories(path, "*", option))
                 {
                     DirectoryInfo di = new DirectoryInfo(dir);
                     items.Add(new CStorageItem(this, EStorageItemType.Directory, di.Name,
                         di.FullName, 0, 0));
                 }
-                foreach (string file in Directory.GetFiles(path))
+                foreach (string file in Directory.GetFiles(path, "*", option))
                 {
                     FileInfo fi = new FileInfo(file);
                     items.Add(new CStorageItem(this, EStorageItemType.File, fi.Name,
