@@ -37,7 +37,7 @@ namespace SecStorageComLib
         /// </summary>
         public int m_dwCookie;
         
-        public void OnInit(int lErrorCode, int lSessionID)
+        public void OnInit(int status, int transactionId)
         {
             // Each handler copies its field into a local before the null check. Another thread may
             // clear the field between the check and the call, and the copy keeps that from causing
@@ -47,34 +47,34 @@ namespace SecStorageComLib
             {
                 // Any exception thrown by the registered handler passes straight up to the caller
                 // of this method, because nothing here catches it.
-                onInitDelegate(lErrorCode, lSessionID);
+                onInitDelegate(status, transactionId);
             }
         }
         
-        public void OnGeneratedAndInit(int lErrorCode, int lSessionID)
+        public void OnGeneratedAndInit(int status, int transactionId)
         {
             var onGeneratedAndInitDelegate = this.m_OnGeneratedAndInitDelegate;
             if ((onGeneratedAndInitDelegate != null))
             {
-                onGeneratedAndInitDelegate(lErrorCode, lSessionID);
+                onGeneratedAndInitDelegate(status, transactionId);
             }
         }
         
-        public void OnLogin(int lErrorCode)
+        public void OnLogin(int status)
         {
             var onLoginDelegate = this.m_OnLoginDelegate;
             if ((onLoginDelegate != null))
             {
-                onLoginDelegate(lErrorCode);
+                onLoginDelegate(status);
             }
         }
         
-        public void OnLogOut(int lErrorCode)
+        public void OnLogOut(int status)
         {
             var onLogOutDelegate = this.m_OnLogOutDelegate;
             if ((onLogOutDelegate != null))
             {
-                onLogOutDelegate(lErrorCode);
+                onLogOutDelegate(status);
             }
         }
         
@@ -82,120 +82,120 @@ namespace SecStorageComLib
         /// The second argument is passed to the handler unchanged. No range or meaning is checked
         /// here, and the same holds for the sibling operation events.
         /// </summary>
-        public void OnImport(int lErrorCode, int fompleted)
+        public void OnImport(int status, int transactionId)
         {
             var onImportDelegate = this.m_OnImportDelegate;
             if ((onImportDelegate != null))
             {
-                onImportDelegate(lErrorCode, fompleted);
+                onImportDelegate(status, transactionId);
             }
         }
         
-        public void OnExport(int lErrorCode, int fompleted)
+        public void OnExport(int status, int transactionId)
         {
             var onExportDelegate = this.m_OnExportDelegate;
             if ((onExportDelegate != null))
             {
-                onExportDelegate(lErrorCode, fompleted);
+                onExportDelegate(status, transactionId);
             }
         }
         
-        public void OnDeleteInStorage(int lErrorCode, int fompleted)
+        public void OnDeleteInStorage(int status, int transactionId)
         {
             var onDeleteInStorageDelegate = this.m_OnDeleteInStorageDelegate;
             if ((onDeleteInStorageDelegate != null))
             {
-                onDeleteInStorageDelegate(lErrorCode, fompleted);
+                onDeleteInStorageDelegate(status, transactionId);
             }
         }
         
-        public void OnCreateDirectoryInStorage(int lErrorCode, int fompleted)
+        public void OnCreateDirectoryInStorage(int status, int transactionId)
         {
             var onCreateDirectoryInStorageDelegate = this.m_OnCreateDirectoryInStorageDelegate;
             if ((onCreateDirectoryInStorageDelegate != null))
             {
-                onCreateDirectoryInStorageDelegate(lErrorCode, fompleted);
+                onCreateDirectoryInStorageDelegate(status, transactionId);
             }
         }
         
-        public void OnMoveInStorage(int lErrorCode, int fompleted)
+        public void OnMoveInStorage(int status, int transactionId)
         {
             var onMoveInStorageDelegate = this.m_OnMoveInStorageDelegate;
             if ((onMoveInStorageDelegate != null))
             {
-                onMoveInStorageDelegate(lErrorCode, fompleted);
+                onMoveInStorageDelegate(status, transactionId);
             }
         }
         
-        public void OnCopyInStorage(int lErrorCode, int fompleted)
+        public void OnCopyInStorage(int status, int transactionId)
         {
             var onCopyInStorageDelegate = this.m_OnCopyInStorageDelegate;
             if ((onCopyInStorageDelegate != null))
             {
-                onCopyInStorageDelegate(lErrorCode, fompleted);
+                onCopyInStorageDelegate(status, transactionId);
             }
         }
         
-        public void OnRename(int lErrorCode, int fompleted)
+        public void OnRename(int status, int transactionId)
         {
             var onRenameDelegate = this.m_OnRenameDelegate;
             if ((onRenameDelegate != null))
             {
-                onRenameDelegate(lErrorCode, fompleted);
+                onRenameDelegate(status, transactionId);
             }
         }
         
-        public void OnSecureDeleteFile(int lErrorCode, int fompleted)
+        public void OnSecureDeleteFile(int status, int transactionId)
         {
             var onSecureDeleteFileDelegate = this.m_OnSecureDeleteFileDelegate;
             if ((onSecureDeleteFileDelegate != null))
             {
-                onSecureDeleteFileDelegate(lErrorCode, fompleted);
+                onSecureDeleteFileDelegate(status, transactionId);
             }
         }
         
-        public void OnChangePin(int lErrorCode)
+        public void OnChangePin(int status)
         {
             var onChangePinDelegate = this.m_OnChangePinDelegate;
             if ((onChangePinDelegate != null))
             {
-                onChangePinDelegate(lErrorCode);
+                onChangePinDelegate(status);
             }
         }
         
         /// <summary>
-        /// paszNames reaches the handler as the same array reference, with no copy, length check or
+        /// The list reaches the handler as the same array reference, with no copy, length check or
         /// null check. It may be null or empty, and a handler that keeps it sees any later changes
         /// made by the caller.
         /// </summary>
-        public void OnGetItems(System.Array paszNames, int fDirectory, int fIsSecured)
+        public void OnGetItems(System.Array list, int status, int transactionId)
         {
             var onGetItemsDelegate = this.m_OnGetItemsDelegate;
             if ((onGetItemsDelegate != null))
             {
-                onGetItemsDelegate(paszNames, fDirectory, fIsSecured);
+                onGetItemsDelegate(list, status, transactionId);
             }
         }
         
-        public void OnCancelOperation(int lErrorCode, int fompleted)
+        public void OnCancelOperation(int status, int transactionId)
         {
             var onCancelOperationDelegate = this.m_OnCancelOperationDelegate;
             if ((onCancelOperationDelegate != null))
             {
-                onCancelOperationDelegate(lErrorCode, fompleted);
+                onCancelOperationDelegate(status, transactionId);
             }
         }
         
         /// <summary>
-        /// lPercentProgress is forwarded without clamping. Handlers must not assume it lies between
+        /// The progress is forwarded without clamping. Handlers must not assume it lies between
         /// 0 and 100.
         /// </summary>
-        public void OnProgressChanged(int lPercentProgress, int fCompleted)
+        public void OnProgressChanged(int progress, int transactionId)
         {
             var onProgressChangedDelegate = this.m_OnProgressChangedDelegate;
             if ((onProgressChangedDelegate != null))
             {
-                onProgressChangedDelegate(lPercentProgress, fCompleted);
+                onProgressChangedDelegate(progress, transactionId);
             }
         }
 
