@@ -38,12 +38,12 @@ namespace SecStorageComLib
             // This GUID names the event interface whose connection point is requested from the
             // container. It has to match what the component exposes, or FindConnectionPoint fails
             // and no event can be subscribed.
-            Guid g = new System.Guid(new byte[] { 215, 232, 51, 236, 241, 199, 39, 68, 143, 126, 78, 249, 215, 218, 157, 171 });
+            Guid g = typeof(_ISecStorageEvents).GUID;
             // FindConnectionPoint is declared through the ComTypes interface without PreserveSig,
             // so a failing HRESULT surfaces as an exception. The list is then not created and
             // m_ConnectionPoint stays null, so the next add_ call tries the lookup again.
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
-            m_ConnectionPoint = ((IConnectionPoint)(tmp));
+            m_ConnectionPoint = tmp;
             // The list is created together with the connection point, so the two are both null or
             // both set.
             m_aEventSinkHelpers = new ArrayList();
@@ -78,10 +78,10 @@ namespace SecStorageComLib
                 // Advise runs before the helper is stored. If it throws, nothing is added to the
                 // list and there is no cookie to undo. The cookie is the only handle Unadvise
                 // accepts, so it is kept on the helper.
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnInitDelegate = _ISecStorageEvents_OnInitEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -159,10 +159,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnGeneratedAndInitDelegate = _ISecStorageEvents_OnGeneratedAndInitEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -221,10 +221,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnLoginDelegate = _ISecStorageEvents_OnLoginEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -281,10 +281,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnLogOutDelegate = _ISecStorageEvents_OnLogOutEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -340,10 +340,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnImportDelegate = _ISecStorageEvents_OnImportEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -399,10 +399,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnExportDelegate = _ISecStorageEvents_OnExportEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -458,10 +458,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnDeleteInStorageDelegate = _ISecStorageEvents_OnDeleteInStorageEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -516,10 +516,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnCreateDirectoryInStorageDelegate = _ISecStorageEvents_OnCreateDirectoryInStorageEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -574,10 +574,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnMoveInStorageDelegate = _ISecStorageEvents_OnMoveInStorageEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -631,10 +631,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnCopyInStorageDelegate = _ISecStorageEvents_OnCopyInStorageEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -689,10 +689,10 @@ namespace SecStorageComLib
 
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnRenameDelegate = _ISecStorageEvents_OnRenameEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -747,10 +747,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnSecureDeleteFileDelegate = _ISecStorageEvents_OnSecureDeleteFileEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -804,10 +804,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnChangePinDelegate = _ISecStorageEvents_OnChangePinEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -861,10 +861,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnGetItemsDelegate = _ISecStorageEvents_OnGetItemsEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -918,10 +918,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnCancelOperationDelegate = _ISecStorageEvents_OnCancelOperationEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
@@ -976,10 +976,10 @@ namespace SecStorageComLib
                 }
                 wrapper = new _ISecStorageEvents_SinkHelper();
                 cookie = 0;
-                m_ConnectionPoint.Advise(((object)(wrapper)), out cookie);
+                m_ConnectionPoint.Advise(wrapper, out cookie);
                 wrapper.m_dwCookie = cookie;
                 wrapper.m_OnProgressChangedDelegate = _ISecStorageEvents_OnProgressChangedEvent;
-                m_aEventSinkHelpers.Add(((object)(wrapper)));
+                m_aEventSinkHelpers.Add(wrapper);
             }
         }
 
