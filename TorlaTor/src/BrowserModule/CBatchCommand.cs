@@ -182,7 +182,7 @@ namespace TorlaTor.BrowserModule
                 )
             {
 
-                CStorageItem srcItem, dstItem;
+                CStorageItem srcItem;
                 FileInfo srcFile;
                 switch (CommandType)
                 {
@@ -206,11 +206,10 @@ namespace TorlaTor.BrowserModule
                         break;
                     case ECommandType.Rename:
                         srcItem = SrcItems[ProcessingIndex];
-                        // Only the name of DstItem is used; the file keeps its folder.
-                        dstItem = DstItem;
 
+                        // Only the name of DstItem is used; the file keeps its folder.
                         srcItem.StorageProvider.RenameAsync(OnOperationResult,
-                            srcItem.FilePath, dstItem.FileName);
+                            srcItem.FilePath, DstItem.FileName);
                         break;
                     case ECommandType.CreateDir:
                         srcItem = SrcItems[ProcessingIndex];
@@ -221,10 +220,9 @@ namespace TorlaTor.BrowserModule
 
                     case ECommandType.Import:
                         srcFile = SrcFiles[ProcessingIndex];
-                        dstItem = DstItem;
 
-                        dstItem.StorageProvider.ImportFile(OnOperationResult,
-                            srcFile, dstItem.FilePath);
+                        DstItem.StorageProvider.ImportFile(OnOperationResult,
+                            srcFile, DstItem.FilePath);
                         break;
 
                     case ECommandType.Export:
@@ -412,7 +410,7 @@ namespace TorlaTor.BrowserModule
         {
             if (!FileUtils.ExistFileAssociation(filePath))
             {
-                if (MsgBox.Show((Control)null, "There isn't any program associated with this file type. Do You want to save this file to disk?",
+                if (MsgBox.Show(null, "There isn't any program associated with this file type. Do You want to save this file to disk?",
                     "IxroTo", MsgBox.Buttons.YesNo, MsgBox.Icon.Question) == DialogResult.Yes)
                 {
                     FileUtils.SaveToFile(filePath);

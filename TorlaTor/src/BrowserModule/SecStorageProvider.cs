@@ -181,14 +181,11 @@ namespace TorlaTor.BrowserModule
         {
             // The transaction path is empty, so result events for imports carry "" as their path.
             Int32 transactionId = TransactionList.AddTransaction(handler, "");
-            // take dates from file
-            var creation = file.CreationTimeUtc;
-            // The UTC timestamps are sent so the stored item keeps the source file's creation and
-            // modification times.
-            var lastmod = file.LastWriteTimeUtc;
             storageDirPath = NormalizePathSeparator(storageDirPath);
 
-            _interface.Import(file.FullName, storageDirPath, creation, lastmod, transactionId);
+            // The UTC timestamps are sent so the stored item keeps the source file's creation and
+            // modification times.
+            _interface.Import(file.FullName, storageDirPath, file.CreationTimeUtc, file.LastWriteTimeUtc, transactionId);
 
         }
         public void ExportFile(OperationResultEventHandler handler, string storagePath, string localDirPath)
@@ -245,10 +242,9 @@ namespace TorlaTor.BrowserModule
         {
             Int32 transactionId = TransactionList.AddTransaction(handler, path);
             path = NormalizePathSeparator(path);
-            // The COM call takes an integer flag: 1 means include subdirectories, 0 means not.
-            Int32 subDirs = includeSubdirs ? 1 : 0;
 
-            _interface.GetItemsForDirectory(path, transactionId, subDirs);
+            // The COM call takes an integer flag: 1 means include subdirectories, 0 means not.
+            _interface.GetItemsForDirectory(path, transactionId, includeSubdirs ? 1 : 0);
         }
         /// <summary>
         /// The outcome arrives through OnCancelOperation, which removes the transaction and reports
@@ -315,16 +311,12 @@ namespace TorlaTor.BrowserModule
                 // Add throws if the id is already present, which only happens if the counter wraps
                 // around to a live id.
                 transactionList.Add(transactionId, new Transaction(handler, path));
-                int retId = transactionId;
-                transactionId++;
-                return retId;
+                return transactionId++;
             }
             public static int AddTransaction(ListDirEventArgsEventHandler handler, string path)
             {
                 transactionList.Add(transactionId, new Transaction(handler, path));
-                int retId = transactionId;
-                transactionId++;
-                return retId;
+                return transactionId++;
             }
             public static Transaction GetTransaction(int transId)
             {
