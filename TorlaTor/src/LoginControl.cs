@@ -460,12 +460,12 @@ namespace TorlaTor
                 // "Locked for 1m 30s", and 45 s shows "Locked for 45s".
                 if (e.LockTimeSpan.TotalMinutes >= 1)
                 {
-                    uxLabelPasswordError.Text = string.Format("Password locked");
+                    uxLabelPasswordError.Text = "Password locked";
                     uxButtonUnlock.Text = string.Format("Locked for {0}m {1}s", (int)e.LockTimeSpan.TotalMinutes, e.LockTimeSpan.Seconds);
                 }
                 else
                 {
-                    uxLabelPasswordError.Text = string.Format("Password locked");
+                    uxLabelPasswordError.Text = "Password locked";
                     uxButtonUnlock.Text = string.Format("Locked for {0}s", e.LockTimeSpan.Seconds);
                 }
             }
@@ -473,7 +473,7 @@ namespace TorlaTor
             {
                 // The profile, settings, index file and data directory are removed in this order.
                 // The message is set first; a failed delete replaces it with the error.
-                uxLabelPasswordError.Text = string.Format("Password terminated\r\nAll files have been deleted...");
+                uxLabelPasswordError.Text = "Password terminated\r\nAll files have been deleted...";
                 try
                 {
                     UserProfile.Default.ClearUserData();
