@@ -72,10 +72,10 @@ namespace TorlaTor
 
         public void SecureDeleteDirectory(string path)
         {
-            DirectoryInfo dirC = new DirectoryInfo(path) { Attributes = FileAttributes.Normal };
+            DirectoryInfo directory = new DirectoryInfo(path) { Attributes = FileAttributes.Normal };
             // Entries are queued in a field, so a second call adds to any queue still pending.
-            _deleteFileList.AddRange(dirC.GetFileSystemInfos("*", SearchOption.AllDirectories));
-            foreach (FileSystemInfo fileSystemInfo in dirC.GetFileSystemInfos("*", SearchOption.AllDirectories))
+            _deleteFileList.AddRange(directory.GetFileSystemInfos("*", SearchOption.AllDirectories));
+            foreach (FileSystemInfo fileSystemInfo in directory.GetFileSystemInfos("*", SearchOption.AllDirectories))
             {
                 // Clears read-only and similar flags so the wipe is not blocked by them.
                 fileSystemInfo.Attributes = FileAttributes.Normal;
@@ -87,10 +87,10 @@ namespace TorlaTor
         {
             if (_deleteFileList.Count > 0)
             {
-                string desktopPath = _deleteFileList[0].FullName;
+                string path = _deleteFileList[0].FullName;
                 _deleteFileList.RemoveAt(0);
                 _pendingWipes++;
-                StorageProvider.SecureDeleteFileAsync(OnWipingResult, desktopPath);
+                StorageProvider.SecureDeleteFileAsync(OnWipingResult, path);
             }
         }
 

@@ -354,10 +354,10 @@ namespace TorlaTor
             {
                 // Guesses times 5, divided by 60, is passed on as minutes. For example, 1200
                 // guesses gives 100.
-                var secs = result.Guesses * 5 / 60.0;
+                var totalMinutes = result.Guesses * 5 / 60.0;
                 // Clamp before the cast so a huge guess count cannot overflow int. A value under
                 // one minute becomes 0 and shows no time.
-                int minutes = secs >= int.MaxValue ? int.MaxValue : (int)secs;
+                int minutes = totalMinutes >= int.MaxValue ? int.MaxValue : (int)totalMinutes;
                 string strTimeVal = minutes > 0 ? TimeSpanHelper.ToRelativeDateString((uint)minutes, 1) : "";
                 uxLabelAttackTime.Text = string.Format(Properties.Resources.EstPwdAttackTime, strTimeVal);
                 uxLabelAttackTime.Visible = true;
