@@ -333,8 +333,7 @@ namespace TorlaTor
             // to the text.
             foreach (string pwdSugg in result.Feedback.Suggestions)
             {
-                string sRet = Resources.ResourceManager.GetString(pwdSugg);
-                sb.Append(sRet);
+                sb.Append(Resources.ResourceManager.GetString(pwdSugg));
             }
 
             uxLabelSuggestion.Text = sb.ToString();
